@@ -273,7 +273,7 @@ public class HeadBehavior : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider trigger)
 	{
-		if (trigger.gameObject.name == "AppleRed")
+		if (trigger.gameObject.name == "AppleRed(Clone)")
 		{
 			changeSpeed(0.08f);
 			eaten++;
@@ -285,7 +285,7 @@ public class HeadBehavior : MonoBehaviour
 		}
 		else
 		{
-			if (trigger.gameObject.name == "AppleGreen")
+			if (trigger.gameObject.name == "AppleGreen(Clone)")
 			{
 				changeSpeed(0.08f);
 				eaten++;

@@ -21,10 +21,10 @@ public class LookAtApple : MonoBehaviour
 
 	public virtual void Update()
 	{
-		apple = GameObject.Find("AppleRed");
+		apple = GameObject.Find("AppleRed(Clone)");
 		if (apple == null)
 		{
-			apple = GameObject.Find("AppleGreen");
+			apple = GameObject.Find("AppleGreen(Clone)");
 		}
 		if (apple != null)
 		{
