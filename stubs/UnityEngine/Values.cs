@@ -66,6 +66,8 @@ namespace UnityEngine
 			this.w = w;
 		}
 
+		const float Deg2Rad = MathF.PI / 180f;
+
 		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
 		internal SN.Quaternion Sn => new SN.Quaternion(x, y, z, w);
@@ -76,10 +78,10 @@ namespace UnityEngine
 
 		public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(SN.Vector3.Transform(v.Sn, q.Sn));
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis) => From(SN.Quaternion.CreateFromAxisAngle(SN.Vector3.Normalize(axis.Sn), angle * MathF.PI / 180f));
+		public static Quaternion AngleAxis(float angle, Vector3 axis) => From(SN.Quaternion.CreateFromAxisAngle(SN.Vector3.Normalize(axis.Sn), angle * Deg2Rad));
 
 		// Unity's Euler order: z, then x, then y.
-		internal static Quaternion Euler(float x, float y, float z) => From(SN.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180f, x * MathF.PI / 180f, z * MathF.PI / 180f));
+		internal static Quaternion Euler(float x, float y, float z) => From(SN.Quaternion.CreateFromYawPitchRoll(y * Deg2Rad, x * Deg2Rad, z * Deg2Rad));
 
 		public static Quaternion LookRotation(Vector3 forward)
 		{
@@ -88,7 +90,7 @@ namespace UnityEngine
 				return identity;
 			}
 			SN.Vector3 f = SN.Vector3.Normalize(forward.Sn);
-			return Euler(-MathF.Asin(f.Y) * 180f / MathF.PI, MathF.Atan2(f.X, f.Z) * 180f / MathF.PI, 0f);
+			return Euler(-MathF.Asin(f.Y) / Deg2Rad, MathF.Atan2(f.X, f.Z) / Deg2Rad, 0f);
 		}
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => From(SN.Quaternion.Slerp(a.Sn, b.Sn, Math.Clamp(t, 0f, 1f)));
