@@ -15,10 +15,8 @@ public class SnakeTests
 		Engine.levels["Scene1"] = Program.Scene1;
 		Engine.Load("Scene1");
 		Run(1);
-		head = Find("Head").GetComponent<HeadBehavior>();
+		head = GameObject.Find("Head").GetComponent<HeadBehavior>();
 	}
-
-	static GameObject Find(string name) => GameObject.Find(name);
 
 	static void Run(int frames, params string[] keys)
 	{
@@ -32,17 +30,17 @@ public class SnakeTests
 
 	static int Segments() => Engine.scene.Count(g => g.name == "SnakeSegment(Clone)");
 
-	static GameObject Apple() => Find("AppleRed(Clone)") ?? Find("AppleGreen(Clone)");
+	static GameObject Apple() => GameObject.Find("AppleRed(Clone)") ?? GameObject.Find("AppleGreen(Clone)");
 
-	static Saver Saver() => Find("Saver(Clone)").GetComponent<Saver>();
+	static Saver Saver() => GameObject.Find("Saver(Clone)").GetComponent<Saver>();
 
-	static AudioSource Sound() => Find("SoundSource").GetComponent<AudioSource>();
+	static AudioSource Sound() => GameObject.Find("SoundSource").GetComponent<AudioSource>();
 
 	static float Yaw(Vector3 v) => MathF.Atan2(v.x, v.z) * 180f / MathF.PI;
 
 	void Crash(string into)
 	{
-		head.transform.position = Find(into).transform.position;
+		head.transform.position = GameObject.Find(into).transform.position;
 		Run(1);
 	}
 
@@ -51,7 +49,7 @@ public class SnakeTests
 	{
 		Assert.Equal(head.initiallength, Segments());
 		Assert.Contains(Apple().transform.position, head.applePos);
-		Assert.NotNull(Find("Saver(Clone)"));
+		Assert.NotNull(GameObject.Find("Saver(Clone)"));
 	}
 
 	[Fact]
@@ -115,7 +113,7 @@ public class SnakeTests
 		Assert.Contains(Engine.drawn, d => d.Contains("High score: 4"));
 		Click(400f, 440f);
 		Run(1);
-		Assert.NotSame(head, Find("Head").GetComponent<HeadBehavior>());
+		Assert.NotSame(head, GameObject.Find("Head").GetComponent<HeadBehavior>());
 		Assert.Equal(4, Saver().highscore);
 	}
 
@@ -162,17 +160,17 @@ public class SnakeTests
 		head.eaten = head.epilepsyNum - 1;
 		head.transform.position = Apple().transform.position;
 		Run(2);
-		Light sun = Find("Sunlight1").light;
+		Light sun = GameObject.Find("Sunlight1").light;
 		Assert.Same(head.rave, head.musicSource.clip);
 		Assert.Equal(0.035f, sun.intensity);
 		Assert.NotEqual(1f, sun.color.r);
-		Assert.NotEqual(1f, Find("Arrow").GetComponent<LensFlare>().brightness);
+		Assert.NotEqual(1f, GameObject.Find("Arrow").GetComponent<LensFlare>().brightness);
 	}
 
 	[Fact]
 	public void ArrowTurnsToTheAppleAndCameraFollowsWithDelay()
 	{
-		Transform arrow = Find("Arrow").transform, cam = Find("Main Camera").transform;
+		Transform arrow = GameObject.Find("Arrow").transform, cam = GameObject.Find("Main Camera").transform;
 		float camZ = cam.position.z, headZ = head.transform.position.z;
 		Run(60);
 		float off = Yaw(arrow.rotation * Vector3.forward) - Yaw(Apple().transform.position - arrow.position);
