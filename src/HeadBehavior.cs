@@ -114,7 +114,7 @@ public class HeadBehavior : MonoBehaviour
 		soundSource = (AudioSource)GameObject.Find("SoundSource").GetComponent(typeof(AudioSource));
 		setSpeed(initSpeed);
 		spawnloc = base.transform.position;
-		initialdir = base.transform.rotation.y;
+		initialdir = base.transform.eulerAngles.y;
 		setApplePos();
 		spawnApple();
 		int i = 0;
@@ -456,9 +456,9 @@ public class HeadBehavior : MonoBehaviour
 			}
 			setSpeed(initSpeed);
 			gameObject.transform.position = spawnloc;
-			Quaternion rotation = base.transform.rotation;
+			Vector3 rotation = base.transform.eulerAngles;
 			rotation.y = initialdir;
-			base.transform.rotation = rotation;
+			base.transform.eulerAngles = rotation;
 			for (int i = 0; i < initiallength; i++)
 			{
 				addSegment();

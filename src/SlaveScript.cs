@@ -16,9 +16,9 @@ public class SlaveScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		offsetPos = base.transform.position - master.localPosition;
+		offsetPos = base.transform.position - master.position;
 		startRot = base.transform.rotation;
-		masterRot = master.localRotation;
+		masterRot = master.rotation;
 	}
 
 	public virtual void LateUpdate()

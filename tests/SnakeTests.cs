@@ -98,6 +98,15 @@ public class SnakeTests
 			Assert.Equal(head.initiallength, Segments());
 			Assert.Equal(head.spawnloc, head.transform.position);
 		}
+		Engine.Load("Scene1");
+		GameObject.Find("Head").transform.rotation = Quaternion.AngleAxis(90f, Vector3.up);
+		Run(1);
+		HeadBehavior east = GameObject.Find("Head").GetComponent<HeadBehavior>();
+		Run(20, "right");
+		east.transform.position = GameObject.Find("Wall").transform.position;
+		Run(100);
+		Assert.False(east.respawning);
+		Assert.Equal(90f, Yaw(east.transform.rotation * Vector3.forward), 1f);
 	}
 
 	[Fact]

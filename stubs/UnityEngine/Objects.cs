@@ -120,7 +120,7 @@ namespace UnityEngine
 		}
 	}
 
-	// No parents: local is world. A rotation set is kept a unit quaternion.
+	// No parents. A rotation set is kept a unit quaternion; Euler angles in degrees from 0 to 360, in Unity's order.
 	public class Transform : Component
 	{
 		public Vector3 position;
@@ -133,9 +133,17 @@ namespace UnityEngine
 			set => rot = Quaternion.From(System.Numerics.Quaternion.Normalize(value.Sn));
 		}
 
-		public Vector3 localPosition => position;
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				Vector3 f = rotation * Vector3.forward, r = rotation * new Vector3(1f, 0f, 0f), u = rotation * Vector3.up;
+				return new Vector3(Degrees(MathF.Asin(-f.y)), Degrees(MathF.Atan2(f.x, f.z)), Degrees(MathF.Atan2(r.y, u.y)));
+			}
+			set => rotation = Quaternion.Euler(value.x, value.y, value.z);
+		}
 
-		public Quaternion localRotation => rotation;
+		static float Degrees(float radians) => (radians * 180f / MathF.PI + 360f) % 360f;
 
 		public virtual void Translate(Vector3 translation)
 		{
