@@ -143,7 +143,7 @@ namespace UnityEngine
 			set => rotation = Quaternion.Euler(value.x, value.y, value.z);
 		}
 
-		static float Degrees(float radians) => (radians * 180f / MathF.PI + 360f) % 360f;
+		static float Degrees(float radians) => (radians / Quaternion.Deg2Rad + 360f) % 360f;
 
 		public virtual void Translate(Vector3 translation)
 		{

@@ -66,7 +66,7 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		const float Deg2Rad = MathF.PI / 180f;
+		internal const float Deg2Rad = MathF.PI / 180f;
 
 		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
