@@ -127,7 +127,6 @@ public class HeadBehavior : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (moving)
 		{
 			base.transform.Translate(Vector3.forward * Time.deltaTime * playerSpeed);
@@ -155,7 +154,7 @@ public class HeadBehavior : MonoBehaviour
 		}
 		if (eaten >= epilepsyNum)
 		{
-			if (raveSound == flag)
+			if (raveSound)
 			{
 				Time.timeScale = 3f;
 				musicSource.GetComponent<AudioSource>().Stop();
@@ -217,7 +216,6 @@ public class HeadBehavior : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		bool flag = true;
 		if (GUI.Button(new Rect(Screen.width / 77, (float)Screen.height / 1.1f, Screen.width / 16, Screen.height / 12), currentPlayTex))
 		{
 			Play = !Play;
@@ -256,7 +254,7 @@ public class HeadBehavior : MonoBehaviour
 			GUIUtility.RotateAroundPivot(11f, pivotPoint);
 			GUI.Label(new Rect((float)Screen.width / 1.45f + (float)(labelTexture.width / 16), Screen.height - Screen.height / 7.1f, labelTexture.width / 4, labelTexture.height / 4), eaten + " apple eaten \n   Lives: " + lives, textStyle);
 		}
-		if (gameOver == flag)
+		if (gameOver)
 		{
 			GUIUtility.RotateAroundPivot(-11f, pivotPoint);
 			GUI.DrawTexture(new Rect(Screen.width / 8, (float)Screen.height / 3.5f, 6 * Screen.width / 8, (float)Screen.height / 1.5f), labelTexture2);
