@@ -110,8 +110,8 @@ public class HeadBehavior : MonoBehaviour
 		{
 			saver = (GameObject)UnityEngine.Object.Instantiate(this.saverPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
 		}
-		musicSource = (AudioSource)this.GetComponent(typeof(AudioSource));
-		soundSource = (AudioSource)GameObject.Find("SoundSource").GetComponent(typeof(AudioSource));
+		musicSource = GetComponent<AudioSource>();
+		soundSource = GameObject.Find("SoundSource").GetComponent<AudioSource>();
 		setSpeed(initSpeed);
 		spawnloc = base.transform.position;
 		initialdir = base.transform.eulerAngles.y;
@@ -163,7 +163,7 @@ public class HeadBehavior : MonoBehaviour
 				raveSound = false;
 				GameObject.Find("Sunlight1").light.intensity = 0.035f;
 			}
-			((LensFlare)GameObject.Find("Arrow").gameObject.GetComponent(typeof(LensFlare))).brightness = UnityEngine.Random.value * 2f;
+			GameObject.Find("Arrow").GetComponent<LensFlare>().brightness = UnityEngine.Random.value * 2f;
 			if (Time.frameCount % 5 != 0)
 			{
 				float red = UnityEngine.Random.value * 200f;
@@ -192,9 +192,9 @@ public class HeadBehavior : MonoBehaviour
 		}
 		if (Input.GetKeyDown("m"))
 		{
-			((Saver)saver.GetComponent(typeof(Saver))).music = !((Saver)saver.GetComponent(typeof(Saver))).music;
+			saver.GetComponent<Saver>().music = !saver.GetComponent<Saver>().music;
 		}
-		if (((Saver)saver.GetComponent(typeof(Saver))).music)
+		if (saver.GetComponent<Saver>().music)
 		{
 			musicSource.volume = 1f;
 			soundSource.volume = 1f;
@@ -222,7 +222,7 @@ public class HeadBehavior : MonoBehaviour
 		}
 		if (GUI.Button(new Rect(Screen.width / 11, (float)Screen.height / 1.1f, (float)(Screen.width / 16), (float)(Screen.height / 12)), currentMusicTex))
 		{
-			((Saver)saver.GetComponent(typeof(Saver))).music = !((Saver)saver.GetComponent(typeof(Saver))).music;
+			saver.GetComponent<Saver>().music = !saver.GetComponent<Saver>().music;
 		}
 		if (Play)
 		{
@@ -232,7 +232,7 @@ public class HeadBehavior : MonoBehaviour
 		{
 			currentPlayTex = PauseTex;
 		}
-		if (((Saver)saver.GetComponent(typeof(Saver))).music)
+		if (saver.GetComponent<Saver>().music)
 		{
 			currentMusicTex = MusicTex;
 		}
@@ -259,7 +259,7 @@ public class HeadBehavior : MonoBehaviour
 			GUIUtility.RotateAroundPivot(-11f, pivotPoint);
 			GUI.DrawTexture(new Rect(Screen.width / 8, (float)Screen.height / 3.5f, 6 * Screen.width / 8, (float)Screen.height / 1.5f), labelTexture2);
 			GUI.Label(new Rect(Screen.width / 8, Screen.height / 17, 6 * Screen.width / 8, 2 * Screen.height / 3), overTexture);
-			GUI.Label(new Rect((float)Screen.width / 2.69f, Screen.height / 2, Screen.width, Screen.height), "You ate " + eaten + " apples! \n    High score: " + ((Saver)saver.GetComponent(typeof(Saver))).highscore, textStyle);
+			GUI.Label(new Rect((float)Screen.width / 2.69f, Screen.height / 2, Screen.width, Screen.height), "You ate " + eaten + " apples! \n    High score: " + saver.GetComponent<Saver>().highscore, textStyle);
 			if (GUI.RepeatButton(new Rect((float)Screen.width / 2.34f, (float)Screen.height / 1.4f, 125f, 40f), "Try Again?", textStyle) || Input.GetKeyDown("space"))
 			{
 				Time.timeScale = 1f;
@@ -354,12 +354,12 @@ public class HeadBehavior : MonoBehaviour
 		}
 		direct = Quaternion.AngleAxis(-180f, Vector3.up) * newleadingObj.transform.rotation * Vector3.forward * segmentdistance;
 		newsegment = (GameObject)UnityEngine.Object.Instantiate(snakesegment, newleadingObj.transform.position + direct, newleadingObj.transform.rotation);
-		((SnakeFollow)newsegment.GetComponent(typeof(SnakeFollow))).headSegment = gameObject;
-		((SnakeFollow)newsegment.GetComponent(typeof(SnakeFollow))).leadingObj = newleadingObj;
-		((SnakeFollow)newsegment.GetComponent(typeof(SnakeFollow))).setTargetPos();
+		newsegment.GetComponent<SnakeFollow>().headSegment = gameObject;
+		newsegment.GetComponent<SnakeFollow>().leadingObj = newleadingObj;
+		newsegment.GetComponent<SnakeFollow>().setTargetPos();
 		tailsegment = newsegment;
 		playerlength = playerlength + 1;
-		((SnakeFollow)newsegment.GetComponent(typeof(SnakeFollow))).segmentNum = playerlength;
+		newsegment.GetComponent<SnakeFollow>().segmentNum = playerlength;
 	}
 
 	public virtual System.Collections.IEnumerator removeSegment()
@@ -367,11 +367,11 @@ public class HeadBehavior : MonoBehaviour
 		GameObject newtailsegment = null;
 		if (tailsegment != null)
 		{
-			if (((SnakeFollow)tailsegment.GetComponent(typeof(SnakeFollow))).leadingObj == null)
+			if (tailsegment.GetComponent<SnakeFollow>().leadingObj == null)
 			{
 				Debug.LogError("Leading Object is null");
 			}
-			newtailsegment = ((SnakeFollow)tailsegment.GetComponent(typeof(SnakeFollow))).leadingObj;
+			newtailsegment = tailsegment.GetComponent<SnakeFollow>().leadingObj;
 			tailsegment.GetComponent<Animation>().Play();
 			yield return new WaitForSeconds(tailsegment.GetComponent<Animation>()["DespawnAnim"].length);
 			UnityEngine.Object.Destroy(tailsegment);
@@ -403,10 +403,10 @@ public class HeadBehavior : MonoBehaviour
 			aSegment = tailsegment;
 			while ((bool)aSegment)
 			{
-				if ((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow)) != null)
+				if (aSegment.GetComponent<SnakeFollow>() != null)
 				{
-					((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow))).segmentSpeed = 0f;
-					aSegment = ((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow))).leadingObj;
+					aSegment.GetComponent<SnakeFollow>().segmentSpeed = 0f;
+					aSegment = aSegment.GetComponent<SnakeFollow>().leadingObj;
 				}
 				else
 				{
@@ -424,10 +424,10 @@ public class HeadBehavior : MonoBehaviour
 				musicSource.GetComponent<AudioSource>().Play();
 				while ((bool)aSegment)
 				{
-					if ((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow)) != null)
+					if (aSegment.GetComponent<SnakeFollow>() != null)
 					{
-						((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow))).segmentSpeed = 0f;
-						aSegment = ((SnakeFollow)aSegment.GetComponent(typeof(SnakeFollow))).leadingObj;
+						aSegment.GetComponent<SnakeFollow>().segmentSpeed = 0f;
+						aSegment = aSegment.GetComponent<SnakeFollow>().leadingObj;
 					}
 					else
 					{
@@ -435,9 +435,9 @@ public class HeadBehavior : MonoBehaviour
 					}
 				}
 				playerSpeed = 0f;
-				if (eaten > ((Saver)saver.GetComponent(typeof(Saver))).highscore)
+				if (eaten > saver.GetComponent<Saver>().highscore)
 				{
-					((Saver)saver.GetComponent(typeof(Saver))).highscore = eaten;
+					saver.GetComponent<Saver>().highscore = eaten;
 					soundSource.GetComponent<AudioSource>().clip = winSound;
 					soundSource.Play();
 				}

@@ -31,6 +31,6 @@ public class SnakeFollow : MonoBehaviour
 	public virtual void setTargetPos()
 	{
 		targetPos = leadingObj.transform.position;
-		segmentSpeed = Vector3.Distance(base.transform.position, targetPos) / ((HeadBehavior)headSegment.GetComponent(typeof(HeadBehavior))).segmentSpeedUpdate;
+		segmentSpeed = Vector3.Distance(base.transform.position, targetPos) / headSegment.GetComponent<HeadBehavior>().segmentSpeedUpdate;
 	}
 }

@@ -64,14 +64,9 @@ namespace UnityEngine
 			return component;
 		}
 
-		public virtual Component GetComponent(Type type)
-		{
-			return components.Find(type.IsInstanceOfType);
-		}
-
 		public virtual T GetComponent<T>() where T : Component
 		{
-			return (T)GetComponent(typeof(T));
+			return (T)components.Find(c => c is T);
 		}
 
 		public static GameObject Find(string name)
@@ -85,11 +80,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 
 		public Transform transform => gameObject.transform;
-
-		public virtual Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
 
 		public virtual T GetComponent<T>() where T : Component
 		{
