@@ -102,7 +102,7 @@ public class HeadBehavior : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((bool)GameObject.Find("Saver(Clone)"))
+		if (GameObject.Find("Saver(Clone)"))
 		{
 			saver = GameObject.Find("Saver(Clone)");
 		}
@@ -401,7 +401,7 @@ public class HeadBehavior : MonoBehaviour
 			respawning = true;
 			savedPlayerSpeed = playerSpeed;
 			aSegment = tailsegment;
-			while ((bool)aSegment)
+			while (aSegment)
 			{
 				if (aSegment.GetComponent<SnakeFollow>() != null)
 				{
@@ -422,7 +422,7 @@ public class HeadBehavior : MonoBehaviour
 				musicSource.GetComponent<AudioSource>().Stop();
 				musicSource.GetComponent<AudioSource>().clip = endSound;
 				musicSource.GetComponent<AudioSource>().Play();
-				while ((bool)aSegment)
+				while (aSegment)
 				{
 					if (aSegment.GetComponent<SnakeFollow>() != null)
 					{

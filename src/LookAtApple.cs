@@ -13,7 +13,7 @@ public class LookAtApple : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((bool)this.GetComponent<Rigidbody>())
+		if (this.GetComponent<Rigidbody>())
 		{
 			this.GetComponent<Rigidbody>().freezeRotation = true;
 		}
@@ -34,7 +34,7 @@ public class LookAtApple : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		if ((bool)target)
+		if (target)
 		{
 			Quaternion rotation = Quaternion.LookRotation(target.position - base.transform.position);
 			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, rotation, Time.deltaTime * damping);
