@@ -157,9 +157,9 @@ public class HeadBehavior : MonoBehaviour
 			if (raveSound)
 			{
 				Time.timeScale = 3f;
-				musicSource.GetComponent<AudioSource>().Stop();
-				musicSource.GetComponent<AudioSource>().clip = rave;
-				musicSource.GetComponent<AudioSource>().Play();
+				musicSource.Stop();
+				musicSource.clip = rave;
+				musicSource.Play();
 				raveSound = false;
 				GameObject.Find("Sunlight1").light.intensity = 0.035f;
 			}
@@ -278,7 +278,7 @@ public class HeadBehavior : MonoBehaviour
 			addSegment();
 			UnityEngine.Object.Destroy(trigger.gameObject);
 			spawnApple();
-			soundSource.GetComponent<AudioSource>().clip = biteSound;
+			soundSource.clip = biteSound;
 			soundSource.Play();
 		}
 		else
@@ -290,7 +290,7 @@ public class HeadBehavior : MonoBehaviour
 				addSegment();
 				UnityEngine.Object.Destroy(trigger.gameObject);
 				spawnApple();
-				soundSource.GetComponent<AudioSource>().clip = biteSound;
+				soundSource.clip = biteSound;
 				soundSource.Play();
 			}
 			else
@@ -419,9 +419,9 @@ public class HeadBehavior : MonoBehaviour
 			{
 				gameOver = true;
 				aSegment = tailsegment;
-				musicSource.GetComponent<AudioSource>().Stop();
-				musicSource.GetComponent<AudioSource>().clip = endSound;
-				musicSource.GetComponent<AudioSource>().Play();
+				musicSource.Stop();
+				musicSource.clip = endSound;
+				musicSource.Play();
 				while (aSegment)
 				{
 					if (aSegment.GetComponent<SnakeFollow>() != null)
@@ -438,14 +438,14 @@ public class HeadBehavior : MonoBehaviour
 				if (eaten > saver.GetComponent<Saver>().highscore)
 				{
 					saver.GetComponent<Saver>().highscore = eaten;
-					soundSource.GetComponent<AudioSource>().clip = winSound;
+					soundSource.clip = winSound;
 					soundSource.Play();
 				}
 				Time.timeScale = 0f;
 			}
 			else
 			{
-				soundSource.GetComponent<AudioSource>().clip = loseSound;
+				soundSource.clip = loseSound;
 				soundSource.Play();
 			}
 			while (playerlength > 0)
