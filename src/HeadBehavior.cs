@@ -108,7 +108,7 @@ public class HeadBehavior : MonoBehaviour
 		}
 		else
 		{
-			saver = (GameObject)UnityEngine.Object.Instantiate(this.saverPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
+			saver = (GameObject)UnityEngine.Object.Instantiate(saverPrefab, Vector3.zero, Quaternion.identity);
 		}
 		musicSource = GetComponent<AudioSource>();
 		soundSource = GameObject.Find("SoundSource").GetComponent<AudioSource>();

@@ -37,6 +37,8 @@ namespace UnityEngine
 
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
 
+		public static Vector3 zero => new Vector3(0f, 0f, 0f);
+
 		internal SN.Vector3 Sn => new SN.Vector3(x, y, z);
 
 		internal static Vector3 From(SN.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
